@@ -61,11 +61,10 @@ namespace TempAmb
             }
 
             iHeaderFields = TestHeader(record);
-            // Fewer than two fields means the header test failed; Application.Exit does not stop
-            // this method, so parsing still runs.
+            // Fewer than two fields means the header test failed, which ends the program.
             if (iHeaderFields < 2)
             {
-                Application.Exit();
+                Environment.Exit(1);
             }
             ParseHeader(record);
         }
@@ -241,7 +240,7 @@ namespace TempAmb
             // program exits.
             if (iHeaderFields != sCols.Length)
             {
-                MessageBox.Show("Data length does not match header on line: " + iRow.ToString(), "Fatal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Data length does not match header on line: " + (iRow + 2).ToString(), "Fatal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Environment.Exit(1);
             }
 
