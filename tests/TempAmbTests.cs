@@ -10,12 +10,11 @@ namespace TempAmb.Tests
 {
     public class TempAmbTests
     {
-        private static string WriteCsv(params string[] lines)
+        private static void WriteCsv(params string[] lines)
         {
             string path = Path.Combine(Path.GetTempPath(), "tempamb_test.csv");
             File.WriteAllLines(path, lines);
             utilsSW.InFile.FileName = path;
-            return path;
         }
 
         [Fact]
