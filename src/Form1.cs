@@ -9,8 +9,8 @@ namespace TempAmb
         public Form1()
         {
             InitializeComponent();
-            // rbEmitter starts checked; mode 0 would fail every header.
-            utilsSW.iCoeffMode = utilsSW.EMITTER_VOLTAGE;
+            // The designer checks rbEmitter before the handler is attached; mode 0 would fail every header.
+            rbMode_CheckedChanged(this, EventArgs.Empty);
         }
 
         private void rbMode_CheckedChanged(object sender, EventArgs e)
