@@ -53,7 +53,12 @@ namespace TempAmb
         {
             string[] record;
             byte j = 0;
-            string line = sr.ReadLine(); // First line of the csv file may be the header information?
+            string line = sr.ReadLine() ?? ""; // First line of the csv file may be the header information?
+            // A trailing comma is dropped as in ParseDataLine, so both count the same fields.
+            if (line.EndsWith(","))
+            {
+                line = line.Substring(0, line.Length - 1);
+            }
             record = line.Split(',');
             for (j = 0; j < record.Length; j++)
             {
@@ -142,8 +147,7 @@ namespace TempAmb
                     sCols[i] = sCols[i].Substring(2);
                 }
 
-                // Names are matched by substring here, but ParseHeader needs an exact name (after
-                // the 0x prefix is removed) to record a column.
+                // Names are matched by substring, here and in ParseHeader.
                 if (sCols[i].Contains("d8") || sCols[i].Contains("D8"))
                 {
                     bFlag1 = true;
@@ -180,31 +184,31 @@ namespace TempAmb
         {
             for (int i = 0; i <= sCols.Length - 1; i++)
             {
-                if (sCols[i] == "d8" || sCols[i] == "D8")
+                if (sCols[i].Contains("d8") || sCols[i].Contains("D8"))
                 {
                     iDataCol[0] = i;
                 }
-                if (sCols[i] == "d9" || sCols[i] == "D9")
+                if (sCols[i].Contains("d9") || sCols[i].Contains("D9"))
                 {
                     iDataCol[1] = i;
                 }
                 if (iCoeffMode == EMITTER_VOLTAGE)
                 {
-                    if (sCols[i] == "e1" || sCols[i] == "E1")
+                    if (sCols[i].Contains("e1") || sCols[i].Contains("E1"))
                     {
                         iDataCol[2] = i;
                     }
                 }
                 if (iCoeffMode == TEMPERATURE)
                 {
-                    if (sCols[i] == "e2" || sCols[i] == "E2")
+                    if (sCols[i].Contains("e2") || sCols[i].Contains("E2"))
                     {
                         iDataCol[2] = i;
                     }
                 }
                 if (iCoeffMode == AMBIENT_LIGHT)
                 {
-                    if (sCols[i] == "e3" || sCols[i] == "E3")
+                    if (sCols[i].Contains("e3") || sCols[i].Contains("E3"))
                     {
                         iDataCol[2] = i;
                     }
@@ -354,8 +358,12 @@ namespace TempAmb
                 i++;
             }
             state[0] = dVal;
-            // Integer division truncates the average; with no data lines dLine stays zero and this
-            // divides by zero.
+            // Integer division truncates the average; a file with no data lines ends the program.
+            if (dLine == 0)
+            {
+                MessageBox.Show("No data lines found after the header.", "Fatal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Environment.Exit(1);
+            }
             state[1] = (dRefSum / dLine);
             sr.Close();
 

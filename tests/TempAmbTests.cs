@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using TempAmb;
 using Xunit;
@@ -73,6 +74,12 @@ namespace TempAmb.Tests
             utilsSW.iCoeffMode = utilsSW.AMBIENT_LIGHT;
             utilsSW.ParseHeader(new[] { "d9", "e3", "d8", "e1" });
             Assert.Equal(new[] { 2, 0, 1 }, utilsSW.iDataCol);
+
+            // Names with extra text find their columns; a trailing comma adds no field.
+            utilsSW.iCoeffMode = utilsSW.TEMPERATURE;
+            utilsSW.ReadHeader(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes("D8_hi,D9_lo,E1_v,E2_t,E3_a,\n"))));
+            Assert.Equal(5, utilsSW.iHeaderFields);
+            Assert.Equal(new[] { 0, 1, 3 }, utilsSW.iDataCol);
         }
 
         [Fact]
