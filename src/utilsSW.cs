@@ -294,7 +294,7 @@ namespace TempAmb
 
             try
             {
-                convertData = System.Convert.ToInt32(sData, 16);
+                convertData = Convert.ToInt32(sData, 16);
             }
             catch
             {
@@ -320,16 +320,16 @@ namespace TempAmb
         public static int[] Ambient_Minimums()
         {
             int[] state = new int[2];
-            string line = "";
+            string line;
             // Starts at 255, the largest one-byte value, so any reading at or below it can become
             // the minimum.
             int dVal = 255;
             int dRefSum = 0;
             int dLine = 0;
-            int[] DataParams = new int[2];
+            int[] DataParams;
             int i;
 
-            StreamReader sr = new System.IO.StreamReader(InFile.FileName, System.Text.Encoding.ASCII, false);
+            StreamReader sr = new StreamReader(InFile.FileName, Encoding.ASCII, false);
             ReadHeader(sr);
 
             i = 0;
@@ -376,14 +376,14 @@ namespace TempAmb
         /// </summary>
         public static double[] CalculateMatrixTerms(int iXref)
         {
-            int[] state = new int[2];
+            int[] state;
             int k;
             double[] MT = new double[8];
             double a, b, c, d, e, h, i, j, l, m, n, o, p, q, r, s, t, u, v;
             double[] sums = new double[5];
-            string line = "";
+            string line;
 
-            StreamReader sr = new System.IO.StreamReader(InFile.FileName, System.Text.Encoding.ASCII, false);
+            StreamReader sr = new StreamReader(InFile.FileName, Encoding.ASCII, false);
             ReadHeader(sr);
             k = 0;
             while (!sr.EndOfStream)
@@ -474,7 +474,7 @@ namespace TempAmb
             // The sign goes on the mantissa only, so the returned exponent is never below zero
             // unless the starting log was already under -iExpOff.
             Reg_Exponents[0] = (int)Math.Round(dRegman);
-            Reg_Exponents[1] = (int)(iRegex + iExpOff);
+            Reg_Exponents[1] = iRegex + iExpOff;
 
             return Reg_Exponents;
         }
@@ -488,7 +488,6 @@ namespace TempAmb
             int iExpFrc = iExp - iIdealExp;
 
             double dRegCof = iIdealMan;
-            j = 0;
             while (j < iExpFrc)
             {
                 dRegCof = dRegCof / 2;
