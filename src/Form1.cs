@@ -40,20 +40,20 @@ namespace TempAmb
             StringBuilder sb = new StringBuilder();
             int[] min = utilsSW.Ambient_Minimums();
             utilsSW.iAmbRef = min[0];
-            double[] sums = utilsSW.CalculateMatrixTerms(utilsSW.iAmbRef);
+            double[] coeffs = utilsSW.CalculateMatrixTerms(utilsSW.iAmbRef);
             int iExpOff = (int)nudExpOff.Value;
             // [0] is the x^2 and [1] the x coefficient as mantissa and exponent.
-            int[] Reg2 = utilsSW.RegCoeffCalc(sums[0], iExpOff);
-            int[] Reg1 = utilsSW.RegCoeffCalc(sums[1], iExpOff);
+            int[] Reg2 = utilsSW.RegCoeffCalc(coeffs[0], iExpOff);
+            int[] Reg1 = utilsSW.RegCoeffCalc(coeffs[1], iExpOff);
 
             sb.AppendLine("Data lines: " + utilsSW.iDataLines);
             sb.AppendLine("Minimum register value: " + min[0]);
             sb.AppendLine("Mean reference at minimum: " + min[1]);
-            sb.AppendLine("x^2 coefficient: " + sums[0].ToString("G6"));
-            sb.AppendLine("x coefficient: " + sums[1].ToString("G6"));
-            sb.AppendLine("Constant: " + sums[2].ToString("G6"));
-            sb.AppendLine("Line slope: " + sums[3].ToString("G6"));
-            sb.AppendLine("Line intercept: " + sums[4].ToString("G6"));
+            sb.AppendLine("x^2 coefficient: " + coeffs[0].ToString("G6"));
+            sb.AppendLine("x coefficient: " + coeffs[1].ToString("G6"));
+            sb.AppendLine("Constant: " + coeffs[2].ToString("G6"));
+            sb.AppendLine("Line slope: " + coeffs[3].ToString("G6"));
+            sb.AppendLine("Line intercept: " + coeffs[4].ToString("G6"));
             sb.AppendLine("x^2 mantissa: " + Reg2[0] + ", exponent: " + Reg2[1] + (utilsSW.Test_Exp(Reg2[1]) ? "" : " (out of range)"));
             sb.AppendLine("x mantissa: " + Reg1[0] + ", exponent: " + Reg1[1] + (utilsSW.Test_Exp(Reg1[1]) ? "" : " (out of range)"));
 

@@ -371,7 +371,7 @@ namespace TempAmb
         }
 
         /// <summary>
-        /// Fits y = sums[0]x^2 + sums[1]x + sums[2] by least squares, where x is the chosen
+        /// Fits y = coeffs[0]x^2 + coeffs[1]x + coeffs[2] by least squares, where x is the chosen
         /// register minus iXref and y is the d8/d9 reference.
         /// </summary>
         public static double[] CalculateMatrixTerms(int iXref)
@@ -380,7 +380,7 @@ namespace TempAmb
             int k;
             double[] MT = new double[8];
             double a, b, c, d, e, h, i, j, l, m, n, o, p, q, r, s, t, u, v;
-            double[] sums = new double[5];
+            double[] coeffs = new double[5];
             string line;
 
             StreamReader sr = new StreamReader(InFile.FileName, Encoding.ASCII, false);
@@ -410,10 +410,10 @@ namespace TempAmb
 
             sr.Close();
 
-            // sums[3] and sums[4] are the slope and intercept of a straight-line fit to the same
+            // coeffs[3] and coeffs[4] are the slope and intercept of a straight-line fit to the same
             // data, kept alongside the quadratic.
-            sums[3] = ((MT[6] - MT[1] * MT[5] / k) / (MT[2] - Math.Pow(MT[1], 2) / k));
-            sums[4] = ((MT[5] - sums[3] * MT[1]) / k);
+            coeffs[3] = ((MT[6] - MT[1] * MT[5] / k) / (MT[2] - Math.Pow(MT[1], 2) / k));
+            coeffs[4] = ((MT[5] - coeffs[3] * MT[1]) / k);
 
             iDataLines = k;
 
@@ -435,11 +435,11 @@ namespace TempAmb
 
             // Multiplying the inverse by (Σy, Σxy, Σx²y) gives the constant, linear and quadratic
             // coefficients in turn.
-            sums[2] = (m * MT[5] + n * MT[6] + o * MT[7]);
-            sums[1] = (p * MT[5] + q * MT[6] + r * MT[7]);
-            sums[0] = (s * MT[5] + t * MT[6] + u * MT[7]);
+            coeffs[2] = (m * MT[5] + n * MT[6] + o * MT[7]);
+            coeffs[1] = (p * MT[5] + q * MT[6] + r * MT[7]);
+            coeffs[0] = (s * MT[5] + t * MT[6] + u * MT[7]);
 
-            return sums;
+            return coeffs;
         }
 
         /// <summary>

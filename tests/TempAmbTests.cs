@@ -97,12 +97,12 @@ namespace TempAmb.Tests
             utilsSW.iCoeffMode = utilsSW.EMITTER_VOLTAGE;
             // Reference 4(E1 - 20) + 50, with a straight line the quadratic term vanishes.
             WriteCsv("D8,D9,E1", "00,32,14", "00,36,15", "00,3E,17", "00,46,19");
-            double[] sums = utilsSW.CalculateMatrixTerms(20);
-            Assert.Equal(0, sums[0], 6);
-            Assert.Equal(4, sums[1], 6);
-            Assert.Equal(50, sums[2], 6);
-            Assert.Equal(4, sums[3], 6);
-            Assert.Equal(50, sums[4], 6);
+            double[] coeffs = utilsSW.CalculateMatrixTerms(20);
+            Assert.Equal(0, coeffs[0], 6);
+            Assert.Equal(4, coeffs[1], 6);
+            Assert.Equal(50, coeffs[2], 6);
+            Assert.Equal(4, coeffs[3], 6);
+            Assert.Equal(50, coeffs[4], 6);
             Assert.Equal(4, utilsSW.iDataLines);
         }
 
